@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GUINavegation : MonoBehaviour {
+
+	public static bool showNavigation;
+}

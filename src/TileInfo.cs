@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TileInfo : MonoBehaviour {
+
+	public int upperValue;
+	public int lowerValue;
+}
