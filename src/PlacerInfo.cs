@@ -157,13 +157,13 @@ public class PlacerInfo : MonoBehaviour
 			if (placer.GetComponent<Collider>() && placer.name != "Main" && placer.name != "UpAux" && !placer.GetComponent<Collider>().enabled && GameInfo.chainList[0].GetComponent<TileInfo>().upperValue != GameInfo.chainList[0].GetComponent<TileInfo>().lowerValue) 
 			{
 				pip_1_Counter++;
-			}
 
-			// The check runs inside the loop, so RearrangeChain fires once, on the iteration where
-			// the count reaches 5.
-			if (pip_1_Counter == 5) 
-			{
-				GI.RearrangeChain();
+				// The check runs only as the count rises, so RearrangeChain fires once, when it
+				// reaches 5.
+				if (pip_1_Counter == 5) 
+				{
+					GI.RearrangeChain();
+				}
 			}
 		}
 
@@ -172,11 +172,11 @@ public class PlacerInfo : MonoBehaviour
 			if (placer.GetComponent<Collider>() && placer.name != "Main" && placer.name != "UpAux" && !placer.GetComponent<Collider>().enabled && GameInfo.chainList[GameInfo.chainList.Count - 1].GetComponent<TileInfo>().upperValue != GameInfo.chainList[GameInfo.chainList.Count - 1].GetComponent<TileInfo>().lowerValue) 
 			{
 				pip_2_Counter++;
-			}
 
-			if (pip_2_Counter == 5) 
-			{
-				GI.RearrangeChain();
+				if (pip_2_Counter == 5) 
+				{
+					GI.RearrangeChain();
+				}
 			}
 		}
 	}
