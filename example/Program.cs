@@ -115,8 +115,7 @@ public static class Table {
 
 	public static string Status() {
 		GameInfo gameInfo = Camera.main.GetComponent<GameInfo>();
-		IEnumerable<string> racks = Enumerable.Range(1, gameInfo.numberOfPlayers).Select(n => string.Join(" ",
-			Camera.main.transform.Find("Player " + n).GetChild(0).Cast<Transform>().Select(t => t.GetComponent<TileInfo>().upperValue + "-" + t.GetComponent<TileInfo>().lowerValue)));
+		IEnumerable<string> racks = Enumerable.Range(1, gameInfo.numberOfPlayers).Select(n => GameInfo.Tiles(Camera.main.transform.Find("Player " + n).GetChild(0).Cast<Transform>()));
 		return "turn " + Camera.main.GetComponent<PlayerContoller>().currentPlayer + ", bag " + gameInfo.tileBag.Count + ", racks " + string.Join(" | ", racks)
 			+ ", pile " + (pile.GetComponent<Renderer>().enabled ? "shown" : "hidden") + (gameInfo.endGame ? ", winner " + gameInfo.winner : "");
 	}

@@ -25,7 +25,7 @@ public class GameInfo : MonoBehaviour {
 		return tileInfo.upperValue + tileInfo.lowerValue;
 	}
 
-	static string Tiles(IEnumerable<Transform> tiles){
+	public static string Tiles(IEnumerable<Transform> tiles){
 		return string.Join(" ", tiles.Select(t => t.GetComponent<TileInfo>().upperValue+"-"+t.GetComponent<TileInfo>().lowerValue));
 	}
 
