@@ -115,7 +115,7 @@ public static class Table {
 
 	public static string Status() {
 		GameInfo gameInfo = Camera.main.GetComponent<GameInfo>();
-		IEnumerable<string> racks = Enumerable.Range(1, gameInfo.numberOfPlayers).Select(n => GameInfo.Tiles(Camera.main.transform.Find("Player " + n).GetChild(0).Cast<Transform>()));
+		IEnumerable<string> racks = Enumerable.Range(0, gameInfo.numberOfPlayers).Select(n => GameInfo.Tiles(gameInfo.Rack(n).Cast<Transform>()));
 		return "turn " + Camera.main.GetComponent<PlayerContoller>().currentPlayer + ", bag " + gameInfo.tileBag.Count + ", racks " + string.Join(" | ", racks)
 			+ ", pile " + (pile.GetComponent<Renderer>().enabled ? "shown" : "hidden") + (gameInfo.endGame ? ", winner " + gameInfo.winner : "");
 	}

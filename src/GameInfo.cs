@@ -16,7 +16,7 @@ public class GameInfo : MonoBehaviour {
 	const int rowLength = 7;
 	const float tileLength = 2f;
 
-	Transform Rack(int seat){
+	public Transform Rack(int seat){
 		return transform.Find("Player "+(seat+1)).GetChild(0);
 	}
 

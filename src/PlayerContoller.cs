@@ -20,7 +20,7 @@ public class PlayerContoller : MonoBehaviour {
 		int pip_1 = pipPlacer_1.GetComponent<PlacerInfo>().pipData;
 		int pip_2 = pipPlacer_2.GetComponent<PlacerInfo>().pipData;
 		canAdd = true;
-		foreach (Transform t in transform.Find("Player "+(currentPlayer+1)).GetChild(0)) {
+		foreach (Transform t in GetComponent<GameInfo>().Rack(currentPlayer)) {
 			TileInfo tileInfo = t.GetComponent<TileInfo>();
 			if(tileInfo.upperValue == pip_1 || tileInfo.lowerValue == pip_1 ||
 			   tileInfo.upperValue == pip_2 || tileInfo.lowerValue == pip_2){

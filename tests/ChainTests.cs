@@ -69,7 +69,7 @@ public class ChainTests {
 		Host.RunFrame(1.5f);
 		Host.RunFrame(0.1f);
 		foreach (Transform spot in placer_1)
-			spot.gameObject.SendMessage("OnTriggerEnter", Collider(Camera.main.transform.Find("Player 1").GetChild(0), "Tile"));
+			spot.gameObject.SendMessage("OnTriggerEnter", Collider(Camera.main.GetComponent<GameInfo>().Rack(0), "Tile"));
 		foreach (Transform spot in placer_2)
 			spot.gameObject.SendMessage("OnTriggerEnter", GameInfo.chainList[0].GetComponent<Collider>());
 		Host.RunFrame(0.5f);
